@@ -37,13 +37,13 @@ public class SuperScript : MonoBehaviour
     {
         if (collision.gameObject.tag == "Scene" && Bounces > 0)
         {
-            if (Bounces > 0)
+            if (Mines > 0)
             {
                 var mine = (GameObject) Instantiate(Resources.Load<GameObject>("Mine"), transform.position, Quaternion.identity);
                 mine.GetComponent<SpriteRenderer>().sprite = GetComponent<SpriteRenderer>().sprite;
                 mine.GetComponent<SuperAttackTrigger>().Owner = Owner;
                 mine.GetComponent<SuperAttackTrigger>().DestroyTime = Time.time + 3f;
-                Bounces--;
+                Mines--;
             }
             AudioManager.PlayImpact();
             Camera.main.GetComponent<CameraFollow>().CamShake(0.2f, 0.1f);
@@ -54,13 +54,13 @@ public class SuperScript : MonoBehaviour
         }
         else if (collision.gameObject.tag == "Scene")
         {
-            if (Bounces > 0)
+            if (Mines > 0)
             {
                 var mine = (GameObject)Instantiate(Resources.Load<GameObject>("Mine"), transform.position, Quaternion.identity);
                 mine.GetComponent<SpriteRenderer>().sprite = GetComponent<SpriteRenderer>().sprite;
                 mine.GetComponent<SuperAttackTrigger>().Owner = Owner;
                 mine.GetComponent<SuperAttackTrigger>().DestroyTime = Time.time + 3f;
-                Bounces--;
+                Mines--;
             }
             AudioManager.PlayImpact();
             Camera.main.GetComponent<CameraFollow>().CamShake(0.2f, 0.1f);
