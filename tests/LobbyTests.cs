@@ -42,7 +42,7 @@ public class LobbyTests : Scene
         float[] spotX = { -10, 10, -10, 10 }, spotY = { 10, 10, -10, -10 };
         for (int i = 0; i < 4; i++)
         {
-            Transform player = Player(i).PlayerGameObject.transform;
+            Transform player = Joined(i).PlayerGameObject.transform;
             Assert.Equal(spotX[i], player.position.x);
             Assert.InRange(player.position.y, spotY[i] - 0.6f, spotY[i] - 0.5f);
             Assert.Equal((Color)Game.PlayerColours[i], player.FindChild("AimPoint").GetComponent<SpriteRenderer>().color);
@@ -59,18 +59,18 @@ public class LobbyTests : Scene
         Run("0.1 0:Start", "0.1", "0.1 0:Start", "0.1");
 
         Assert.Single(Game.PlayerList);
-        Assert.Equal(3, Player(0).PlayerGameObject.transform.childCount);
+        Assert.Equal(3, Joined(0).PlayerGameObject.transform.childCount);
     }
 
     [Fact]
     public void BackGivesTheNextHatWrappingToTheFirst()
     {
         Run("0.1 0:Start", "0.1", "0.1 0:Back", "0.1");
-        Assert.Same(Game.HatSprites[0], Player(0).HatSprite);
+        Assert.Same(Game.HatSprites[0], Joined(0).HatSprite);
 
         Run("0.1 0:Back", "0.1");
-        Assert.Same(Game.HatSprites[1], Player(0).HatSprite);
-        Assert.Same(Game.HatSprites[1], Player(0).PlayerGameObject.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(Game.HatSprites[1], Joined(0).HatSprite);
+        Assert.Same(Game.HatSprites[1], Joined(0).PlayerGameObject.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite);
     }
 
     [Fact]
@@ -94,7 +94,7 @@ public class LobbyTests : Scene
 
         Run("0.1 1:Start", "0.1", "0.1 1:Start", "1", "0.1 0:Start", "3");
         Assert.IsType<SetupScene>(Game.CurrentScene);
-        Assert.Equal(2, Player(0).PlayerGameObject.transform.childCount);
+        Assert.Equal(2, Joined(0).PlayerGameObject.transform.childCount);
     }
 
     [Fact]

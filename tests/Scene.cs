@@ -40,14 +40,14 @@ public abstract class Scene
         Run("0.1 " + start, "0.1", "0.1 " + start, "3.1");
     }
 
-    protected static Profile Player(int index)
+    protected static Profile Joined(int index)
     {
         return Game.PlayerList[index];
     }
 
     protected static void Place(int index, float x, float y = -8.5f)
     {
-        Player(index).PlayerGameObject.transform.position = new Vector3(x, y);
+        Joined(index).PlayerGameObject.transform.position = new Vector3(x, y);
     }
 
     protected static GameObject Pickup(string icon)

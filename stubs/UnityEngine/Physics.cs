@@ -133,14 +133,19 @@ namespace UnityEngine
 
         private static bool Related(Transform a, Transform b)
         {
-            for (Transform t = a; t != null; t = t.parent)
+            return Above(a, b) || Above(b, a);
+        }
+
+        private static bool Above(Transform parent, Transform child)
+        {
+            for (Transform t = child; t != null; t = t.parent)
             {
-                if (t == b)
+                if (t == parent)
                 {
                     return true;
                 }
             }
-            return b.parent != null && Related(b.parent, a);
+            return false;
         }
 
         internal static void Step()
