@@ -62,6 +62,17 @@ public class FightTests : Scene
     }
 
     [Fact]
+    public void ASlowAttackStaysAtItsSpawner()
+    {
+        Begin();
+        Take(0, "lightningicon");
+        Run("0.04 0:RightTrigger=1", "0.1 0:LeftX=1");
+
+        Assert.Equal(1, Count("sound mainLightningShoot"));
+        Assert.Equal(Joined(0).PlayerGameObject.transform.position + new Vector3(2, 0), Tagged("Attack").Single().transform.position);
+    }
+
+    [Fact]
     public void APhysicsAttackKillsOthersOnlyAboveKillSpeed()
     {
         Begin();
