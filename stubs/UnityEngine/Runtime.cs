@@ -125,7 +125,7 @@ namespace UnityEngine
         }
     }
 
-    public class Camera : Behaviour
+    public class Camera : Component
     {
         public static Camera main
         {
@@ -135,10 +135,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        Tab,
-        Escape,
-        Space
+        Tab
     }
 
     public static class Input
@@ -164,7 +161,7 @@ namespace UnityEngine
     {
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public AudioClip clip;
         public bool loop;
@@ -183,7 +180,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class Text : Behaviour
+    public class Text : Component
     {
         public string text = string.Empty;
     }
