@@ -391,7 +391,7 @@ namespace UnityEngine
         internal static void Send(Component target, string message, params object[] args)
         {
             MethodInfo method = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method != null && method.GetParameters().Length == args.Length)
+            if (method != null)
             {
                 method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
             }

@@ -185,7 +185,7 @@ namespace UnityEngine
                         continue;
                     }
                     touching.Add((a, b));
-                    if (!Contacts.Contains((a, b)) && a != null && b != null)
+                    if (!Contacts.Contains((a, b)))
                     {
                         Enter(a, b);
                         Enter(b, a);
