@@ -32,6 +32,7 @@ public class CameraFollow : MonoBehaviour
 	public void CamShake(float amtitude, float duration)
 	{
 		ShakeMagnitude = amtitude;
+		CancelInvoke ("StopShake");
 		Invoke ("StopShake", duration);
 	}
 
@@ -71,10 +72,10 @@ public class CameraFollow : MonoBehaviour
                 }
             }
         }
-        else if (GameManager.I.PlayerList.Count == 1)
+        else if (GameManager.I.LivePlayerCount == 1 || GameManager.I.PlayerList.Count == 1)
         {
-            // A single registered player gets a fixed spread of 3, which the clamp turns into
-            // -200, the closest depth.
+            // A single living or registered player gets a fixed spread of 3, which the clamp turns
+            // into -200, the closest depth.
             furthestDistance = 3;
         }
         else

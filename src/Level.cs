@@ -5,6 +5,7 @@
  * is spawned at a distinct random start.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class Level
@@ -91,7 +92,7 @@ public class Level
 
     public Vector3 PositionFromParameter(string[] parameterStrings)
     {
-        return new Vector3((float)System.Convert.ToDouble(parameterStrings[2]), (float)System.Convert.ToDouble(parameterStrings[3]));
+        return new Vector3((float)System.Convert.ToDouble(parameterStrings[2], CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(parameterStrings[3], CultureInfo.InvariantCulture));
     }
 
     #endregion

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -108,7 +109,7 @@ public class LobbyTests : Scene
         foreach (string[] item in level.Elements.Where(e => e.StartsWith("ItemSpawns")).Select(e => e.Split(',')))
         {
             GameObject pickup = Pickup(item[1]);
-            Assert.Equal(level.PositionFromParameter(item), pickup.transform.position);
+            Assert.Equal(new Vector3(float.Parse(item[2], CultureInfo.InvariantCulture), float.Parse(item[3], CultureInfo.InvariantCulture)), pickup.transform.position);
             Assert.Equal(new[] { "rockicon", "fireicon", "iceicon", "lightningicon" }.Contains(item[1]), pickup.GetComponent<ElementPickup>() != null);
         }
         float[] starts = level.Elements.Where(e => e.StartsWith("PlayerSpawns")).Select(e => level.PositionFromParameter(e.Split(',')).x).ToArray();

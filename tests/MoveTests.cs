@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +15,7 @@ public class MoveTests : Scene
         foreach (string line in lines)
         {
             string[] words = line.Split(' ', 2);
-            for (float t = 0; t < float.Parse(words[0]); t += Time.deltaTime)
+            for (float t = 0; t < float.Parse(words[0], CultureInfo.InvariantCulture); t += Time.deltaTime)
             {
                 Run("0.02 " + (words.Length > 1 ? words[1] : string.Empty));
                 peak = Mathf.Clamp(Blue.position.y, peak, float.MaxValue);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -14,6 +15,8 @@ public abstract class Scene
 
     protected Scene()
     {
+        // The data files write numbers with a dot, which they must keep under a comma culture.
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
         System.Console.SetOut(Log);
         Host.Start();
     }

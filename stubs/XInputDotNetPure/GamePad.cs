@@ -66,7 +66,7 @@ namespace XInputDotNetPure
 
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor)
         {
-            UnityEngine.Debug.Log($"rumble pad {(int)playerIndex}: {leftMotor} {rightMotor}");
+            UnityEngine.Debug.Log(System.FormattableString.Invariant($"rumble pad {(int)playerIndex}: {leftMotor} {rightMotor}"));
         }
     }
 }
