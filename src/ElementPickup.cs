@@ -21,7 +21,7 @@ public class ElementPickup : MonoBehaviour
                 AudioManager.PlayPickup();
 	            Player playerController = other.gameObject.GetComponent<Player>();
 
-	            switch (base.gameObject.GetComponent<SpriteRenderer>().sprite.name)
+	            switch (gameObject.GetComponent<SpriteRenderer>().sprite.name)
 	            {
 		            case "rockicon":
 			            // First throws if Attacks.txt has no entry with this name. The copy gives
