@@ -77,7 +77,7 @@ public class AttackElement
             TriggerObject.GetComponent<SuperAttackTrigger>().Owner = owner;
 
             //Resize Trigger Object
-            float size = 0.5f*((float)s.EnlargeMods * 0.5f + 1);
+            float size = 0.5f*(s.EnlargeMods * 0.5f + 1);
             aSuper.transform.localScale = new Vector3(size, size);
 
             //Mark as USED

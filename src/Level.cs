@@ -44,7 +44,7 @@ public class Level
 
             if (elementParameters[0] == "Static")
             {
-                GameObject elementSpawned = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Level/Static/" + elementParameters[4]));
+                GameObject elementSpawned = GameObject.Instantiate(Resources.Load<GameObject>("Level/Static/" + elementParameters[4]));
                 elementSpawned.name = elementParameters[1];
                 elementSpawned.transform.position = this.PositionFromParameter(elementParameters);
                 elementSpawned.transform.parent = GameManager.I.SceneRoot.transform;
