@@ -29,9 +29,9 @@ public class CameraFollow : MonoBehaviour
 	/// Jitter on each axis is up to half the amplitude either way, so 0.2 gives ±0.1 units, for
 	/// duration seconds.
 	/// </summary>
-	public void CamShake(float amtitude, float duration)
+	public void CamShake(float amplitude, float duration)
 	{
-		ShakeMagnitude = amtitude;
+		ShakeMagnitude = amplitude;
 		CancelInvoke ("StopShake");
 		Invoke ("StopShake", duration);
 	}
